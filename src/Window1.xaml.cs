@@ -25,10 +25,10 @@ namespace MultiDiePlugin.Renlario
             // only when its key changes; a key without a legend at that moment shows yellow.
             this.bscMultiDie.AddLegend("Krone", Colors.Honeydew);
             this.bscMultiDie.AddLegend("Pontic", Colors.HotPink);
-            this.bscMultiDie[0].ColorKey = "Krone";
-            this.bscMultiDie[0].Description = "Patinet 1";
-            this.bscMultiDie[2].ColorKey = "Krone";
-            this.bscMultiDie[1].ColorKey = "Pontic";
+            this.bscMultiDie[1].ColorKey = "Krone";
+            this.bscMultiDie[1].Description = "Patinet 1";
+            this.bscMultiDie[3].ColorKey = "Krone";
+            this.bscMultiDie[2].ColorKey = "Pontic";
 
         }
 
