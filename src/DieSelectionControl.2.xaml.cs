@@ -113,6 +113,7 @@ namespace MultiDiePlugin.Renlario
                 for (int i = 1; i <= this.DieCount; i++)
                 {
                     DieControl dieCtl = GetDieById(i);
+                    if (dieCtl == null) continue;
                     //I don't want to kill key object assigned to dies so I will only change the manual attribute / not the whole dieColor dependency property
                     dieCtl.DieBackground = value;
                 }
@@ -159,11 +160,12 @@ namespace MultiDiePlugin.Renlario
         /// <returns></returns>
         public IDictionary<int, string> GetDiesDescriptions()
         {
-            // Keys are positions 1 to DieCount, not the 101-based die ids.
+            // Keys are positions 1 to DieCount that have a die, not the 101-based die ids.
             Dictionary<int, string> descr = new Dictionary<int, string>();
             for (int i = 1; i <= this.DieCount; i++)
             {
                 DieControl dieCtrl = GetDieById(i);
+                if (dieCtrl == null) continue;
                 descr.Add(i, dieCtrl.Description);
             }
             return descr;
@@ -267,6 +269,7 @@ namespace MultiDiePlugin.Renlario
             for (int i = 1; i <= this.DieCount; i++)
             {
                 DieControl dieCtrl = GetDieById(i);
+                if (dieCtrl == null) continue;
                 dieCtrl.ResetControl();
             }
         }
@@ -417,6 +420,7 @@ namespace MultiDiePlugin.Renlario
                 for (int i = 1; i <= this.DieCount; i++)
                 {
                     DieControl dieCtrl = GetDieById(i);
+                    if (dieCtrl == null) continue;
                     dieCtrl.UseLabelForDescription = value;
                 }
             }
