@@ -1,5 +1,3 @@
-using System.Windows;
-
 namespace MultiDiePlugin.Renlario
 {
     /// <summary>
