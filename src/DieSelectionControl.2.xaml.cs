@@ -129,8 +129,7 @@ namespace MultiDiePlugin.Renlario
         {
             get
             {
-                double di = (double)Resources["ButtonDiameter"];
-                return di / 2;
+                return (double)Resources["ButtonDiameter"] / 2;
             }
             set
             {
@@ -149,8 +148,7 @@ namespace MultiDiePlugin.Renlario
                 int id = dieNumber % 100;
                 if (id < 1 || id > this.DieCount) return null;
 
-                DieControl dieControl = GetDieById(id);
-                return dieControl;
+                return GetDieById(id);
             }
         }
 
@@ -324,11 +322,10 @@ namespace MultiDiePlugin.Renlario
             {
                 // Unknown keys get yellow. The colour is read only now, so later legend changes
                 // don't recolour the die.
-                Color clr = this.Legend.LegendPair.ContainsKey(newKey)
+                //color key is already presented so we are going to use same colors
+                dieCtrl.HighlightColor = this.Legend.LegendPair.ContainsKey(newKey)
                    ? this.Legend.LegendPair[newKey]
                    : Colors.Yellow;
-                //color key is already presented so we are going to use same colors
-                dieCtrl.HighlightColor = clr;
             }
         }
 
@@ -372,19 +369,15 @@ namespace MultiDiePlugin.Renlario
         /// </summary>
         private double GetXCoord(int dieNumber)
         {
-            int radius = Radius;
-            int border = Border;
-            // Adding 24 to radius gives 274, the circle's X centre in XAML.
-            return Math.Cos(((double)-dieNumber * (360 / ((double)DieCount - 1)) + RotateAngle) / 180 * Math.PI) * (radius - DieRadius - border) - DieRadius + radius + 24;
+            // Adding 24 to Radius gives 274, the circle's X centre in XAML.
+            return Math.Cos((-dieNumber * (360 / ((double)DieCount - 1)) + RotateAngle) / 180 * Math.PI) * (Radius - DieRadius - Border) - DieRadius + Radius + 24;
         }
 
         private double GetYCoord(int dieNumber)
         {
-            int radius = Radius;
-            int border = Border;
-            // Adding 10 to radius gives 260, the circle's Y centre. sin(-120°) puts die 2 at y =
+            // Adding 10 to Radius gives 260, the circle's Y centre. sin(-120°) puts die 2 at y =
             // -160.2 - 55 + 260 = 44.8.
-            return Math.Sin(((double)-dieNumber * (360 / ((double)DieCount - 1) ) + RotateAngle) / 180 * Math.PI) * (radius - DieRadius - border) - DieRadius + radius + 10;
+            return Math.Sin((-dieNumber * (360 / ((double)DieCount - 1) ) + RotateAngle) / 180 * Math.PI) * (Radius - DieRadius - Border) - DieRadius + Radius + 10;
         }
 
         #region IMultiDie Implementation
