@@ -247,17 +247,17 @@ namespace MultiDiePlugin.Renlario
             }
         }
 
-        private bool _userLabelForDescription;
+        private bool _useLabelForDescription;
         public bool UseLabelForDescription
         {
             get
             {
-                return this._userLabelForDescription;
+                return this._useLabelForDescription;
             }
 
             set
             {
-                this._userLabelForDescription = value;
+                this._useLabelForDescription = value;
 
                 // Exactly one of the description text box and the bordered label is visible at any
                 // time.
